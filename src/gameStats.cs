@@ -1,0 +1,105 @@
+using System;
+using UnityEngine;
+using EasyMobile;
+using LitJson;
+using UnityEngine.Networking;
+using TMPro;
+using System.Text.RegularExpressions;
+
+/// <summary>
+/// Holds the update-prompt state and seeds the coin, spin and max-speed counters in PlayerPrefs on
+/// first launch.
+/// </summary>
+public class gameStats : MonoBehaviour
+{
+    public static gameStats Instance { get; set; }
+    
+    [HideInInspector] 
+    public bool updateAvailable;
+    [HideInInspector] 
+    public string updateAppVersion;
+    [HideInInspector] 
+    public string updateText;
+    [HideInInspector] 
+    public bool canShowUpdatePanel = true;
+    
+    
+
+    public GameObject updateAvailablePanel;
+    
+    
+    public int adInterval = 4;
+
+    public float speedFactorMultiplier = 0.55f;
+
+    private string currentVersion;
+    
+    public TextMeshProUGUI updateTxt;
+    public TextMeshProUGUI updateAppVer;
+    
+    
+    void Start()
+    {
+        Instance = this;
+        
+        // Seeds defaults only when a key is missing, so saved progress is never reset.
+        if(!PlayerPrefs.HasKey("totalCoins")){
+            PlayerPrefs.SetInt("totalCoins",0);
+        }
+        if(!PlayerPrefs.HasKey("totalSpins")){
+            PlayerPrefs.SetInt("totalSpins",0);
+        }
+        if(!PlayerPrefs.HasKey("maxSpeed")){
+            PlayerPrefs.SetInt("maxSpeed",0);
+        }
+
+
+        currentVersion = Application.version;
+        Debug.Log(Application.version);
+        
+    }
+    
+    
+    
+    public void showUpdatePanel()
+    {
+        if (updateAvailable)
+        {
+            // The prompt shows only when the offered version string differs from
+            // Application.version; any difference counts, not just a newer one.
+            if (!updateAppVersion.Equals(currentVersion))
+            {
+                if (canShowUpdatePanel)
+                {
+                    string decodedString = updateText;
+                    // Turns escape sequences such as \n in the stored text into real characters
+                    // before display.
+                    string unescapedString = Regex.Unescape(decodedString);
+                    
+                    (updateTxt.GetComponent<TextMeshProUGUI>().text) = @unescapedString;
+                    (updateAppVer.GetComponent<TextMeshProUGUI>().text) = "Version " + updateAppVersion;
+                    updateAvailablePanel.SetActive(true); 
+                }
+            }
+        }
+    }
+
+    public void updateBtn()
+    {
+        updateAvailablePanel.SetActive(false);
+        // Clearing this flag keeps the prompt hidden for the rest of the session, whichever button
+        // was pressed.
+        canShowUpdatePanel = false;
+        Application.OpenURL("market://details?id=com.dorbevia.fidgetspinner");
+    }
+    
+    public void laterBtn()
+    {
+        canShowUpdatePanel = false;
+        updateAvailablePanel.SetActive(false);
+    }
+    
+    
+    
+
+}
