@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using EasyMobile;
 using LitJson;
@@ -36,6 +37,9 @@ public class gameStats : MonoBehaviour
     
     public TextMeshProUGUI updateTxt;
     public TextMeshProUGUI updateAppVer;
+
+    // Where the update information lives: JSON with updateAvailable, updateAppVersion and updateText.
+    public string updateInfoUrl;
     
     
     void Start()
@@ -56,7 +60,24 @@ public class gameStats : MonoBehaviour
 
         currentVersion = Application.version;
         Debug.Log(Application.version);
-        
+
+        StartCoroutine(checkForUpdate());
+    }
+
+    IEnumerator checkForUpdate()
+    {
+        UnityWebRequest www = UnityWebRequest.Get(updateInfoUrl);
+        yield return www.SendWebRequest();
+
+        // On an error the panel stays hidden.
+        if (string.IsNullOrEmpty(www.error))
+        {
+            JsonData updateInfo = JsonMapper.ToObject(www.downloadHandler.text);
+            updateAvailable = (bool) updateInfo["updateAvailable"];
+            updateAppVersion = (string) updateInfo["updateAppVersion"];
+            updateText = (string) updateInfo["updateText"];
+            showUpdatePanel();
+        }
     }
     
     

@@ -67,5 +67,12 @@ public class soundManager : MonoBehaviour
             upgradeBtnSound.GetComponent<AudioSource>().Play();
         }
     }
+    public void gameBestSpinSound()
+    {
+        if (PlayerPrefs.GetString("sounds").Equals("ON"))
+        {
+            bestSpinSound.GetComponent<AudioSource>().Play();
+        }
+    }
     
 }
