@@ -60,7 +60,8 @@ public class Game
 
     /// <summary>
     /// Carries out one command: "Script.method [number]" taps the button that calls it, "back" presses
-    /// the back key, "wait SECONDS" lets time pass, "swipe DX DY" swipes from mid-screen. Returns what changed on screen.
+    /// the back key, "wait SECONDS" lets time pass, "swipe DX DY" swipes from mid-screen. Returns what
+    /// changed on screen.
     /// </summary>
     public string Run(string command)
     {

@@ -60,7 +60,7 @@ public class gameStats : MonoBehaviour
 
         currentVersion = Application.version;
         Debug.Log(Application.version);
-
+        
         StartCoroutine(checkForUpdate());
     }
 

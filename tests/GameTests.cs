@@ -65,6 +65,11 @@ public class GameTests : IDisposable
         Assert.Equal(3, PlayerPrefs.GetInt("totalSpins"));
         Assert.Equal(330, PlayerPrefs.GetInt("maxSpeed"));
         Assert.Contains("plays soundManager.bestSpinSound", Said());
+
+        game.Run("swipe 600 0");
+        game.Run("wait 10");
+        Assert.Equal(3, spin.Instance.spinNormalize);
+        Assert.Equal(6, PlayerPrefs.GetInt("totalSpins"));
     }
 
     [Fact]
