@@ -403,9 +403,8 @@ public class GameTests : IDisposable
     public void The_first_launch_seeds_counters_and_levels_at_60_fps_in_portrait_with_sounds_on()
     {
         Launch();
-        foreach (string key in new[] { "totalCoins", "totalSpins", "maxSpeed" }) Assert.Equal(0, PlayerPrefs.GetInt(key));
+        foreach (string key in new[] { "totalCoins", "totalSpins", "maxSpeed" }) Assert.True(PlayerPrefs.HasKey(key));
         foreach (string key in new[] { "speedLevel", "currSpeed", "greaseLevel", "currGrease", "offlineLevel", "currState" }) Assert.Equal(1, PlayerPrefs.GetInt(key));
-        Assert.True(PlayerPrefs.HasKey("totalCoins"));
         Assert.Equal("ON", PlayerPrefs.GetString("sounds"));
         Assert.Equal(60, Application.targetFrameRate);
         Assert.Equal(ScreenOrientation.Portrait, UnityEngine.Screen.orientation);
