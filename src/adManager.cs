@@ -97,6 +97,8 @@ public class adManager : MonoBehaviour {
     private IEnumerator requestIntersistial(){
         yield return new WaitForSeconds(8.0f);
         UnityEngine.Analytics.Analytics.CustomEvent("SentRequest_IntersistialAd");
+        // An interstitial is used once, so each reload loads a new one.
+        interstitial = new InterstitialAd(intersistialId);
         interstitial.LoadAd(new AdRequest.Builder().Build());
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for the mobile ads plug-in (GoogleMobileAds.Api): loading always succeeds, an ad stays
 // loaded until it is shown, showing prints which ad the player sees, and a rewarded ad, once
-// watched, raises OnAdRewarded.
+// watched, raises OnAdRewarded. An interstitial is used once: after it is shown it loads no more.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -38,16 +38,17 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
-        bool loaded;
+        bool loaded, shown;
 
         public InterstitialAd(string adUnitId) { }
 
-        public void LoadAd(AdRequest request) => loaded = true;
+        public void LoadAd(AdRequest request) => loaded = !shown;
         public bool IsLoaded() => loaded;
 
         public void Show()
         {
             loaded = false;
+            shown = true;
             Console.WriteLine("interstitial ad shown");
         }
     }
