@@ -94,11 +94,10 @@ public class settingsManager : MonoBehaviour
 
     public void onScreenRewardBtnClick()
     {
-        // Rolls a new amount on click, so the paid reward can differ from the amount shown on the
-        // button.
-        OnScreenRewardValue = (int) (randomReward[Random.Range(0,8)] * (spin.Instance.multiplierValue / 1.1f));
+        // Pays the amount shown on the button, then rolls a new amount for the next offer.
         onScreenRewardBtn.SetActive(false);
         adManager.Instance.ShowRewarded(OnScreenRewardValue);
+        OnScreenRewardValue = (int) (randomReward[Random.Range(0,8)] * (spin.Instance.multiplierValue / 1.1f));
     }
 
 

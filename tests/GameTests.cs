@@ -249,10 +249,16 @@ public class GameTests : IDisposable
         game.Run("wait 8");
         Assert.False(Shown("settingsManager.onScreenRewardBtn"));
         game.Run("wait 4");
-        Assert.True(Shown("settingsManager.onScreenRewardBtn"));
-        game.Run("settingsManager.onScreenRewardBtnClick");
-        Assert.False(Shown("settingsManager.onScreenRewardBtn"));
-        Assert.Equal(settingsManager.Instance.rewardValue + settingsManager.Instance.OnScreenRewardValue, spin.Instance.coinValue);
+        // Each offer pays the amount its button shows (three offers, as the amounts are random).
+        for (int offer = 0; offer < 3; offer++)
+        {
+            Assert.True(Shown("settingsManager.onScreenRewardBtn"));
+            int coins = spin.Instance.coinValue, offered = int.Parse(Text("settingsManager.onScreenRewardText").Split(' ', '\n')[3]);
+            game.Run("settingsManager.onScreenRewardBtnClick");
+            Assert.False(Shown("settingsManager.onScreenRewardBtn"));
+            Assert.Equal(coins + offered, spin.Instance.coinValue);
+            game.Run("wait 6");
+        }
     }
 
     [Fact]
