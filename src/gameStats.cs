@@ -97,8 +97,8 @@ public class gameStats : MonoBehaviour
                     // before display.
                     string unescapedString = Regex.Unescape(decodedString);
                     
-                    (updateTxt.GetComponent<TextMeshProUGUI>().text) = @unescapedString;
-                    (updateAppVer.GetComponent<TextMeshProUGUI>().text) = "Version " + updateAppVersion;
+                    updateTxt.text = @unescapedString;
+                    updateAppVer.text = "Version " + updateAppVersion;
                     updateAvailablePanel.SetActive(true); 
                 }
             }

@@ -49,32 +49,32 @@ public class greaseController : MonoBehaviour
     
     public void updateGreasePanelData()
     {
-        (greaseLevel.GetComponent<TextMeshProUGUI>().text) = "[" + PlayerPrefs.GetInt("greaseLevel") + "]";
-        (currentGrease.GetComponent<TextMeshProUGUI>().text) = "" + PlayerPrefs.GetInt("currGrease");
+        greaseLevel.text = "[" + PlayerPrefs.GetInt("greaseLevel") + "]";
+        currentGrease.text = "" + PlayerPrefs.GetInt("currGrease");
         
         // Next value is current plus level, so gains grow each level: grease 1 at level 1 becomes
         // 2, then 4 at level 2.
         greaseAfterUpgrade = PlayerPrefs.GetInt("currGrease") + PlayerPrefs.GetInt("greaseLevel");
         
-        (nextGreaseAfterUpgrade.GetComponent<TextMeshProUGUI>().text) = "" + greaseAfterUpgrade;
+        nextGreaseAfterUpgrade.text = "" + greaseAfterUpgrade;
         
         
         // grease upgrade panel
         coinReq = 4 * PlayerPrefs.GetInt("greaseLevel") *  PlayerPrefs.GetInt("currGrease") * spin.Instance.multiplierValue;
         
-        (coinRequired.GetComponent<TextMeshProUGUI>().text) = "" + coinCalculation(coinReq);
+        coinRequired.text = coinCalculation(coinReq);
 
         // Enables the button only when the balance covers the cost; the purchase method itself
         // does not recheck it.
         if(spin.Instance.coinValue >= coinReq)
         {
-            (UpgradeBtnState.GetComponent<Button>().interactable) = true;
+            UpgradeBtnState.GetComponent<Button>().interactable = true;
             upgradeAvailableArrow.SetActive(true);
             
         }
         else
         {
-            (UpgradeBtnState.GetComponent<Button>().interactable) = false;
+            UpgradeBtnState.GetComponent<Button>().interactable = false;
             upgradeAvailableArrow.SetActive(false);
         }
         
@@ -91,9 +91,9 @@ public class greaseController : MonoBehaviour
         PlayerPrefs.SetInt("greaseLevel",PlayerPrefs.GetInt("greaseLevel") + 1);
         
         // decreasing coin Value
-        spin.Instance.coinLerpIncrement(spin.Instance.coinValue,-(coinReq));
+        spin.Instance.coinLerpIncrement(spin.Instance.coinValue,-coinReq);
 
-        (UpgradeBtnState.GetComponent<Button>().interactable) = false;
+        UpgradeBtnState.GetComponent<Button>().interactable = false;
 
         // setting analytics
         string eventName = "GreaseControl";
@@ -108,7 +108,7 @@ public class greaseController : MonoBehaviour
         if(n>1000){
             return ((float)n/1000).ToString("F2") + "K";
         }else{
-            return (n).ToString();
+            return n.ToString();
         }
     }
     

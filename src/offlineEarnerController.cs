@@ -73,13 +73,13 @@ public class offlineEarnerController : MonoBehaviour
                 if(diffOfDate.TotalMinutes < 720)
                 {
                     // Whole minutes only: 90.7 minutes at state 3 pays 270 coins.
-                    offlineEarningOfUser = ((int)diffOfDate.TotalMinutes * PlayerPrefs.GetInt("currState"));
+                    offlineEarningOfUser = (int)diffOfDate.TotalMinutes * PlayerPrefs.GetInt("currState");
                 }
                 else
                 {
                     // Twelve hours at most: 720 minutes times the state, for example 2160 at state
                     // 3.
-                    offlineEarningOfUser = (720 * PlayerPrefs.GetInt("currState"));
+                    offlineEarningOfUser = 720 * PlayerPrefs.GetInt("currState");
                 }
             }
 
@@ -89,7 +89,7 @@ public class offlineEarnerController : MonoBehaviour
                 StartCoroutine(delayShowOfflinePanel());
             }
             
-            (offlineTime.GetComponent<TextMeshProUGUI>().text) = "offlineTime : " + diffOfDate.TotalMinutes.ToString();
+            offlineTime.GetComponent<TextMeshProUGUI>().text = "offlineTime : " + diffOfDate.TotalMinutes.ToString();
         }
         StartCoroutine(saveTimeEvery30Sec());
     }
@@ -97,7 +97,7 @@ public class offlineEarnerController : MonoBehaviour
 
     void Update()
     {
-        (sunburst).gameObject.transform.Rotate(new Vector3(0,0,(Time.deltaTime) * 5));
+        sunburst.transform.Rotate(new Vector3(0,0,Time.deltaTime * 5));
     }
 
 
@@ -109,8 +109,8 @@ public class offlineEarnerController : MonoBehaviour
         Debug.Log("waiting for 1 sec");
         yield return new WaitForSeconds(1);
 
-        (offlineCoinEarned.GetComponent<TextMeshProUGUI>().text) = "" + coinCalculation(offlineEarningOfUser);
-        (offlineCoinBtnTxt.GetComponent<TextMeshProUGUI>().text) = "" + coinCalculation(offlineEarningOfUser);
+        offlineCoinEarned.text = coinCalculation(offlineEarningOfUser);
+        offlineCoinBtnTxt.text = coinCalculation(offlineEarningOfUser);
 
         offlineEarnerPanel.SetActive(true);
     }
@@ -166,31 +166,31 @@ public class offlineEarnerController : MonoBehaviour
     
     public void updateOfflineEarnerPanelData()
     {
-        (offlineLevel.GetComponent<TextMeshProUGUI>().text) = "[" + PlayerPrefs.GetInt("offlineLevel") + "]";
-        (currentState.GetComponent<TextMeshProUGUI>().text) = "" + PlayerPrefs.GetInt("currState");
+        offlineLevel.text = "[" + PlayerPrefs.GetInt("offlineLevel") + "]";
+        currentState.text = "" + PlayerPrefs.GetInt("currState");
         
-        (DescriptionCurrentState.GetComponent<TextMeshProUGUI>().text) = "EARNING " +  PlayerPrefs.GetInt("currState") + " COINS/MIN WHEN OFFLINE.\nMAX 12 HOURS";
+        DescriptionCurrentState.text = "EARNING " +  PlayerPrefs.GetInt("currState") + " COINS/MIN WHEN OFFLINE.\nMAX 12 HOURS";
         
         // Same growth rule as the other upgrades: state plus level.
         stateAfterUpgrade = PlayerPrefs.GetInt("currState") + PlayerPrefs.GetInt("offlineLevel");
         
-        (nextStateAfterUpgrade.GetComponent<TextMeshProUGUI>().text) = "" + stateAfterUpgrade;
+        nextStateAfterUpgrade.text = "" + stateAfterUpgrade;
         
         
         // offline Earner Upgrade Panel
         coinReq = 12 * PlayerPrefs.GetInt("offlineLevel") *  PlayerPrefs.GetInt("currState") * spin.Instance.multiplierValue;
         
-        (coinRequired.GetComponent<TextMeshProUGUI>().text) = "" + coinCalculation(coinReq);
+        coinRequired.text = coinCalculation(coinReq);
 
         if(spin.Instance.coinValue >= coinReq)
         {
-            (UpgradeBtnState.GetComponent<Button>().interactable) = true;
+            UpgradeBtnState.GetComponent<Button>().interactable = true;
             upgradeAvailableArrow.SetActive(true);
             
         }
         else
         {
-            (UpgradeBtnState.GetComponent<Button>().interactable) = false;
+            UpgradeBtnState.GetComponent<Button>().interactable = false;
             upgradeAvailableArrow.SetActive(false);
         }
     }
@@ -205,9 +205,9 @@ public class offlineEarnerController : MonoBehaviour
         PlayerPrefs.SetInt("offlineLevel",PlayerPrefs.GetInt("offlineLevel") + 1);
         
         // decreasing coin Value
-        spin.Instance.coinLerpIncrement(spin.Instance.coinValue,-(coinReq));
+        spin.Instance.coinLerpIncrement(spin.Instance.coinValue,-coinReq);
 
-        (UpgradeBtnState.GetComponent<Button>().interactable) = false;
+        UpgradeBtnState.GetComponent<Button>().interactable = false;
 
         // setting analytics
         string eventName = "OfflineEarner";
@@ -223,7 +223,7 @@ public class offlineEarnerController : MonoBehaviour
         if(n>1000){
             return ((float)n/1000).ToString("F2") + "K";
         }else{
-            return (n).ToString();
+            return n.ToString();
         }
     }
     

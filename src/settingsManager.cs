@@ -80,7 +80,7 @@ public class settingsManager : MonoBehaviour
         // launch.
         if(result==true && Time.realtimeSinceStartup > 10)
         {
-            (onScreenRewardText.GetComponent<TextMeshProUGUI>().text) = "Watch & Get\n" + coinCalculation2(OnScreenRewardValue) + " coins";
+            onScreenRewardText.text = "Watch & Get\n" + coinCalculation2(OnScreenRewardValue) + " coins";
             onScreenRewardBtn.SetActive(true);
         }
         else
@@ -118,17 +118,17 @@ public class settingsManager : MonoBehaviour
         // A new random reward is rolled each time the panel refreshes, including on sound toggles.
         rewardValue = (int) (randomReward[Random.Range(0,8)] * (spin.Instance.multiplierValue / 1.1f));
         
-        (settingRewardText.GetComponent<TextMeshProUGUI>().text) = "Get " + coinCalculation2(rewardValue) + " Coins";
+        settingRewardText.text = "Get " + coinCalculation2(rewardValue) + " Coins";
 
         if(PlayerPrefs.GetString("sounds").Equals("ON"))
         {
-            (settingSoundText.GetComponent<TextMeshProUGUI>().text) = "Sounds ON";
+            settingSoundText.text = "Sounds ON";
             settingSoundImg.GetComponent<Image>().sprite =  SoundON_Img;
 
         }
         else
         {
-            (settingSoundText.GetComponent<TextMeshProUGUI>().text) = "Sounds OFF";
+            settingSoundText.text = "Sounds OFF";
             settingSoundImg.GetComponent<Image>().sprite =  SoundOFF_Img;
         }
 
@@ -141,7 +141,7 @@ public class settingsManager : MonoBehaviour
         if(n>1000){
             return ((float)n/1000).ToString("F2") + "K";
         }else{
-            return (n).ToString();
+            return n.ToString();
         }
     }
 

@@ -47,31 +47,31 @@ public class speederController : MonoBehaviour
     
     public void updateSpeedPanelData()
     {
-        (speedLevel.GetComponent<TextMeshProUGUI>().text) = "[" + PlayerPrefs.GetInt("speedLevel") + "]";
-        (currentSpeed.GetComponent<TextMeshProUGUI>().text) = "" + PlayerPrefs.GetInt("currSpeed");
+        speedLevel.text = "[" + PlayerPrefs.GetInt("speedLevel") + "]";
+        currentSpeed.text = "" + PlayerPrefs.GetInt("currSpeed");
         
         // Level 3 at speed 4 upgrades to speed 7.
         speedAfterUpgrade = PlayerPrefs.GetInt("currSpeed") + PlayerPrefs.GetInt("speedLevel");
         
-        (nextSpeedAfterUpgrade.GetComponent<TextMeshProUGUI>().text) = "" + speedAfterUpgrade;
+        nextSpeedAfterUpgrade.text = "" + speedAfterUpgrade;
         
         
         // speed upgrade panel
         coinReq = 5 * PlayerPrefs.GetInt("speedLevel") *  PlayerPrefs.GetInt("currSpeed") * spin.Instance.multiplierValue;
         
-        (coinRequired.GetComponent<TextMeshProUGUI>().text) = "" + coinCalculation(coinReq);
+        coinRequired.text = coinCalculation(coinReq);
 
         // Only the button state guards affordability; speedUpgradeBtn does not recheck the
         // balance.
         if(spin.Instance.coinValue >= coinReq)
         {
-            (UpgradeBtnState.GetComponent<Button>().interactable) = true;
+            UpgradeBtnState.GetComponent<Button>().interactable = true;
             upgradeAvailableArrow.SetActive(true);
             
         }
         else
         {
-            (UpgradeBtnState.GetComponent<Button>().interactable) = false;
+            UpgradeBtnState.GetComponent<Button>().interactable = false;
             upgradeAvailableArrow.SetActive(false);
         }
         
@@ -87,9 +87,9 @@ public class speederController : MonoBehaviour
         PlayerPrefs.SetInt("speedLevel",PlayerPrefs.GetInt("speedLevel") + 1);
         
         // decreasing coin Value
-        spin.Instance.coinLerpIncrement(spin.Instance.coinValue,-(coinReq));
+        spin.Instance.coinLerpIncrement(spin.Instance.coinValue,-coinReq);
 
-        (UpgradeBtnState.GetComponent<Button>().interactable) = false;
+        UpgradeBtnState.GetComponent<Button>().interactable = false;
 
         // setting analytics
         string eventName = "speedControl";
@@ -104,7 +104,7 @@ public class speederController : MonoBehaviour
         if(n>1000){
             return ((float)n/1000).ToString("F2") + "K";
         }else{
-            return (n).ToString();
+            return n.ToString();
         }
     }
     
