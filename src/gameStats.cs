@@ -92,12 +92,9 @@ public class gameStats : MonoBehaviour
             {
                 if (canShowUpdatePanel)
                 {
-                    string decodedString = updateText;
                     // Turns escape sequences such as \n in the stored text into real characters
                     // before display.
-                    string unescapedString = Regex.Unescape(decodedString);
-                    
-                    updateTxt.text = @unescapedString;
+                    updateTxt.text = Regex.Unescape(updateText);
                     updateAppVer.text = "Version " + updateAppVersion;
                     updateAvailablePanel.SetActive(true); 
                 }

@@ -62,8 +62,7 @@ public class offlineEarnerController : MonoBehaviour
         {
             // The timestamp is stored as a DateTime.ToBinary value in string form, since
             // PlayerPrefs has no long type.
-            long tempVal = Convert.ToInt64(PlayerPrefs.GetString("oldDT"));
-            System.DateTime oldDT = System.DateTime.FromBinary(tempVal);
+            oldDT = System.DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("oldDT")));
 
             System.TimeSpan diffOfDate = currentDT.Subtract(oldDT);
             

@@ -74,11 +74,9 @@ public class settingsManager : MonoBehaviour
     {
         yield return new WaitForSeconds(2);
 
-        bool result = adManager.Instance.isAdLoadedForShow();
-
         // Shows the ad offer only once an ad is loaded and at least ten seconds have passed since
         // launch.
-        if(result==true && Time.realtimeSinceStartup > 10)
+        if(adManager.Instance.isAdLoadedForShow() && Time.realtimeSinceStartup > 10)
         {
             onScreenRewardText.text = "Watch & Get\n" + coinCalculation2(OnScreenRewardValue) + " coins";
             onScreenRewardBtn.SetActive(true);
