@@ -56,7 +56,7 @@ public class settingsManager : MonoBehaviour
         yield return new WaitForSeconds(3);
         // Picks one of eight base rewards and scales by multiplier/1.1; with multiplier 2, 500
         // becomes 909.
-        OnScreenRewardValue = (int) (randomReward[Random.Range(0,8)] * (spin.Instance.multiplierValue / 1.1f));
+        OnScreenRewardValue = (int) (randomReward[Random.Range(0,randomReward.Length)] * (spin.Instance.multiplierValue / 1.1f));
         StartCoroutine(saveScreenshot());
         StartCoroutine(rewardedAdChecker());
         
@@ -95,7 +95,7 @@ public class settingsManager : MonoBehaviour
         // Pays the amount shown on the button, then rolls a new amount for the next offer.
         onScreenRewardBtn.SetActive(false);
         adManager.Instance.ShowRewarded(OnScreenRewardValue);
-        OnScreenRewardValue = (int) (randomReward[Random.Range(0,8)] * (spin.Instance.multiplierValue / 1.1f));
+        OnScreenRewardValue = (int) (randomReward[Random.Range(0,randomReward.Length)] * (spin.Instance.multiplierValue / 1.1f));
     }
 
 
@@ -114,7 +114,7 @@ public class settingsManager : MonoBehaviour
     public void updateSettingPanel()
     {
         // A new random reward is rolled each time the panel refreshes, including on sound toggles.
-        rewardValue = (int) (randomReward[Random.Range(0,8)] * (spin.Instance.multiplierValue / 1.1f));
+        rewardValue = (int) (randomReward[Random.Range(0,randomReward.Length)] * (spin.Instance.multiplierValue / 1.1f));
         
         settingRewardText.text = "Get " + coinCalculation2(rewardValue) + " Coins";
 
