@@ -78,7 +78,7 @@ public class settingsManager : MonoBehaviour
         // launch.
         if(adManager.Instance.isAdLoadedForShow() && Time.realtimeSinceStartup > 10)
         {
-            onScreenRewardText.text = "Watch & Get\n" + coinCalculation2(OnScreenRewardValue) + " coins";
+            onScreenRewardText.text = "Watch & Get\n" + coinCalculation(OnScreenRewardValue) + " coins";
             onScreenRewardBtn.SetActive(true);
         }
         else
@@ -116,7 +116,7 @@ public class settingsManager : MonoBehaviour
         // A new random reward is rolled each time the panel refreshes, including on sound toggles.
         rewardValue = (int) (randomReward[Random.Range(0,randomReward.Length)] * (spin.Instance.multiplierValue / 1.1f));
         
-        settingRewardText.text = "Get " + coinCalculation2(rewardValue) + " Coins";
+        settingRewardText.text = "Get " + coinCalculation(rewardValue) + " Coins";
 
         if(PlayerPrefs.GetString("sounds").Equals("ON"))
         {
@@ -135,7 +135,7 @@ public class settingsManager : MonoBehaviour
     }
 
 
-    private string coinCalculation2(int n){
+    private string coinCalculation(int n){
         if(n>1000){
             return ((float)n/1000).ToString("F2") + "K";
         }else{
