@@ -19,7 +19,7 @@ public class Notification : MonoBehaviour
     {
 
         // 14400 s = 4 h. coinValue is inserted into the text as it is given.
-        NotificationParams _par4 = new NotificationParams
+        NotificationParams notificationParams = new NotificationParams
         {
             Id = 1,
             Delay = System.TimeSpan.FromSeconds(14400),
@@ -34,14 +34,14 @@ public class Notification : MonoBehaviour
             LargeIcon = "app_icon"
         };
 
-        NotificationManager.SendCustom(_par4);
+        NotificationManager.SendCustom(notificationParams);
     }
 
     public void ScheduleNotification8hr(string coinValue)
     {
 
         // 28800 s = 8 h.
-        NotificationParams _par = new NotificationParams
+        NotificationParams notificationParams = new NotificationParams
         {
             Id = 2,
             Delay = System.TimeSpan.FromSeconds(28800),
@@ -56,14 +56,14 @@ public class Notification : MonoBehaviour
             LargeIcon = "app_icon"
         };
 
-        NotificationManager.SendCustom(_par);
+        NotificationManager.SendCustom(notificationParams);
     }
 
     public void ScheduleNotification11hr(string coinValue)
     {
 
         // 39600 s = 11 h.
-        NotificationParams _par = new NotificationParams
+        NotificationParams notificationParams = new NotificationParams
         {
             Id = 3,
             Delay = System.TimeSpan.FromSeconds(39600),
@@ -78,7 +78,7 @@ public class Notification : MonoBehaviour
             LargeIcon = "app_icon"
         };
 
-        NotificationManager.SendCustom(_par);
+        NotificationManager.SendCustom(notificationParams);
 
     }
 
