@@ -174,16 +174,16 @@ public class settingsManager : MonoBehaviour
 
     public void shareBtnGameOverPanel()
     {
-        string temp = "Hey Friends, "+ spin.Instance.spinNormalize +" was my last spin count. It's Fun!";
-        StartCoroutine(CROneStepSharing(temp));
+        string message = "Hey Friends, "+ spin.Instance.spinNormalize +" was my last spin count. It's Fun!";
+        StartCoroutine(CROneStepSharing(message));
     }
 
-    IEnumerator CROneStepSharing(string temp)
+    IEnumerator CROneStepSharing(string message)
     {
         // Waits for the frame to finish rendering so the screenshot captures a complete image.
         yield return new WaitForEndOfFrame();
 
-        MobileNativeShare.ShareScreenshot("TORDALOR_Fidget_Spinner",temp, string.Empty );
+        MobileNativeShare.ShareScreenshot("TORDALOR_Fidget_Spinner",message, string.Empty );
     }
 
 
