@@ -9,7 +9,7 @@ using Xunit;
 // The tests share the engine's one scene, so they run one after another.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job of the game, played through the scene that the start builds.</summary>
+/// <summary>What the game does, played through the scene that the start builds.</summary>
 public class GameTests : IDisposable
 {
     readonly StringWriter heard = new StringWriter();
